@@ -1,0 +1,33 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using LudumDare41.Entities;
+using LudumDare41.Graphics;
+using LudumDare41.UI;
+using Random = System.Random;
+
+namespace LudumDare41
+{
+    public enum GameState
+    {
+        /// <summary>
+        /// Explicit values keep each state's number fixed if members are reordered.
+        /// </summary>
+        Running = 0,
+        Paused = 1,
+        Ending = 2,
+        MainMenu = 3,
+    }
+
+    public enum TileType
+    {
+        /// <summary>
+        /// 0 is the default of an uninitialized TileType, so unset tiles read as Unknown.
+        /// </summary>
+        Unknown = 0,
+        Grass = 1,
+        Dirt = 2,
+        Stone = 3,
+        Mud = 4,
+    }
+}
