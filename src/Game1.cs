@@ -83,13 +83,13 @@ namespace LudumDare41
 
             #region sprite atalses
             //set up our sprite map atlas
-            spriteManager.AddAtlas("MapTiles", "MapTiles", Content.RootDirectory + "\\MapTiles.xml");
-            spriteManager.AddAtlas("Player", "Player", Content.RootDirectory + "\\Player.xml");
-            spriteManager.AddAtlas("Turrets", "Turrets", Content.RootDirectory + "\\Turrets.xml");
-            spriteManager.AddAtlas("Plants", "Plants", Content.RootDirectory + "\\Plants.xml");
-            spriteManager.AddAtlas("Items", "Items", Content.RootDirectory + "\\Items.xml");
-            spriteManager.AddAtlas("Enemy", "Enemy", Content.RootDirectory + "\\Enemy.xml");
-            spriteManager.AddAtlas("UI", "UI", Content.RootDirectory + "\\UI.xml");
+            spriteManager.AddAtlas("MapTiles", "MapTiles", Content.RootDirectory + "/MapTiles.xml");
+            spriteManager.AddAtlas("Player", "Player", Content.RootDirectory + "/Player.xml");
+            spriteManager.AddAtlas("Turrets", "Turrets", Content.RootDirectory + "/Turrets.xml");
+            spriteManager.AddAtlas("Plants", "Plants", Content.RootDirectory + "/Plants.xml");
+            spriteManager.AddAtlas("Items", "Items", Content.RootDirectory + "/Items.xml");
+            spriteManager.AddAtlas("Enemy", "Enemy", Content.RootDirectory + "/Enemy.xml");
+            spriteManager.AddAtlas("UI", "UI", Content.RootDirectory + "/UI.xml");
             #endregion
             #region sound effect imports
             audioManager.ImportEffect("turret_placed", "Turret_placed");

@@ -30,4 +30,14 @@ namespace LudumDare41
         Stone = 3,
         Mud = 4,
     }
+
+    /// <summary>
+    /// The seed kinds, numbered as Player.SelectedSeed counts them.
+    /// </summary>
+    public enum InventoryItem
+    {
+        Corn = 1,
+        Wheat = 2,
+        Strawberry = 3,
+    }
 }

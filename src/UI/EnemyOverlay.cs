@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using LudumDare41.Entities;
 using LudumDare41.Graphics;
-using LudumDare41.Tiles.TileMaps;
 
 namespace LudumDare41.UI
 {

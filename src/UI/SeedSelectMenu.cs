@@ -1,7 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using LudumDare41.Extensions.String;
 using LudumDare41.Graphics;
 using Microsoft.Xna.Framework.Input;
 

@@ -74,7 +74,7 @@ namespace LudumDare41.UI
             if (Player.Instance == null || !isInitialized)
                 return;
 
-            if (GameManager.ActiveGameState == GameState.Gameplay)
+            if (GameManager.ActiveGameState == GameState.Running)
             {
                 HandleInput();
                 SeedSelectMenu.Update(deltaTime);
@@ -133,7 +133,7 @@ namespace LudumDare41.UI
             if (Player.Instance == null || !isInitialized)
                 return;
 
-            if (GameManager.ActiveGameState == GameState.Gameplay)
+            if (GameManager.ActiveGameState == GameState.Running)
             {
                 UpperRightHud.Draw(sb);
                 SeedSelectMenu.Draw(sb);
