@@ -47,8 +47,8 @@ namespace LudumDare41
 
         public void Update(float deltaTime)
         {
-            // Z resets in any state, including while paused or after the game has ended; the game
-            // state itself is left unchanged.
+            // Z resets in any state, including while paused or after the game has ended, and the
+            // game then runs again from its start.
             if (Input.GetKeyDown(Keys.Z))
                 ResetGame();
 
@@ -84,6 +84,8 @@ namespace LudumDare41
             Map.Reset();
             EnemyManager.Reset();
             Player.Reset();
+            ActiveGameState = GameState.Running;
+            AudioContentManager.Instance.PlayMusic("music");
         }
 
         private static void OnGameStateChanged(GameState value)

@@ -100,8 +100,9 @@ namespace LudumDare41
             {
                 for (var x = 0; x < MapWidth; x++)
                 {
-                    // Clearing the entity reference drops anything placed on a tile; the tile is
-                    // then set back to type 1, the type GenerateMap uses.
+                    // Anything placed on a tile is destroyed, which takes it out of play, and
+                    // dropped; the tile is then set back to type 1, the type GenerateMap uses.
+                    TileMap[x, y].EntityOnTile?.Destroy();
                     TileMap[x, y].EntityOnTile = null;
                     TileMap[x, y].ChangeTileType(1);
                 }
