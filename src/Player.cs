@@ -302,8 +302,8 @@ namespace LudumDare41
                     MapLocation = new Point(currentTile.X, currentTile.Y)
                 };
 
-                // A turret that costs more than Money is built but then dropped without being
-                // placed.
+                // A turret that costs more than Money is built but then destroyed without being
+                // placed, so that it leaves Entity.AllEntities again.
                 if (Money >= turret.Cost)
                 {
                     Money -= turret.Cost;
@@ -314,6 +314,7 @@ namespace LudumDare41
                     return;
                 }
 
+                turret.Destroy();
                 FloatText("Insufficient Funds", Color.White);
                 AudioContentManager.Instance.PlayEffect("no_money");
             }

@@ -6,6 +6,8 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using LudumDare41.Entities;
+using LudumDare41.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -24,13 +26,20 @@ namespace LudumDare41.Tests
     /// </summary>
     public static class TestGame
     {
+        private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+        private static Thread thread;
         private static SpriteBatch spriteBatch;
         private static RenderTarget2D screen;
         private static KeyboardState keys;
-        private static Thread thread;
 
         public static Game1 Game { get; private set; }
+
+        /// <summary>
+        /// While false, each frame starts with the wave countdown at its start, so no wave comes
+        /// and the only enemies are those that a test spawns.
+        /// </summary>
+        public static bool Waves { get; set; }
 
         /// <summary>
         /// Runs the action on the game's thread and rethrows what it throws.
@@ -77,20 +86,22 @@ namespace LudumDare41.Tests
         /// </summary>
         public static void Frame(float deltaTime, params Keys[] held)
         {
-            SetField("_lastKeyboardState", keys);
+            if (!Waves)
+                typeof(EnemyManager).GetField("waveStartTimer", Hidden).SetValue(EnemyManager.Instance, 0f);
+            typeof(Input).GetField("_lastKeyboardState", Hidden).SetValue(null, keys);
             keys = new KeyboardState(held);
-            SetField("_keyboardState", keys);
+            typeof(Input).GetField("_keyboardState", Hidden).SetValue(null, keys);
             GameManager.Instance.Update(deltaTime);
             DrawFrame();
         }
 
         /// <summary>
-        /// Frames of at most a tenth of a second, with no keys held, until seconds have passed.
+        /// Frames of an eighth of a second, with these keys held, until seconds have passed.
         /// </summary>
-        public static void Wait(float seconds)
+        public static void Wait(float seconds, params Keys[] held)
         {
-            for (; seconds > 0.0001f; seconds -= 0.1f)
-                Frame(Math.Min(0.1f, seconds));
+            for (; seconds > 0.0001f; seconds -= 0.125f)
+                Frame(Math.Min(0.125f, seconds), held);
         }
 
         /// <summary>
@@ -103,14 +114,55 @@ namespace LudumDare41.Tests
         }
 
         /// <summary>
-        /// Starts each test from a new game: Z, with the farmer's seeds and selection as at start.
+        /// Starts each test from a new game: Z, then what Z leaves as it was set back to its start
+        /// (seeds, selections, menus, turret level, produce and floating texts), with no waves.
         /// </summary>
         public static void Restart()
         {
+            Waves = false;
             Press(Keys.Z);
             var player = Player.Instance;
             player.CornSeeds = player.WheatSeeds = player.StrawberrySeeds = 5;
             player.SelectedSeed = 1;
+            typeof(Turret).GetProperty(nameof(Turret.TurretLevel)).SetValue(null, 1);
+            var ui = UIManager.Instance;
+            ui.SeedSelectMenu.IsActive = false;
+            ui.BetweenWaveStore.ShowStore = false;
+            typeof(StoreDisplay).GetField("selectedItem", Hidden).SetValue(ui.BetweenWaveStore, 0);
+            FloatingTexts().Clear();
+            Map.Instance.ItemsOnMap.Clear();
+        }
+
+        /// <summary>
+        /// The floating texts on screen, UIManager's own list.
+        /// </summary>
+        public static List<ScrollingText> FloatingTexts()
+        {
+            return (List<ScrollingText>)typeof(UIManager).GetProperty("ScrollingText", Hidden).GetValue(UIManager.Instance);
+        }
+
+        public static bool HasFloatingText(string text)
+        {
+            return FloatingTexts().Any(t => t.Text == text);
+        }
+
+        /// <summary>
+        /// Spawns an enemy as a wave does (0 gremlin, 1 ant), then moves it to position.
+        /// </summary>
+        public static Enemy Spawn(int type, Vector2 position)
+        {
+            EnemyManager.Instance.SpawnNewEnemy(type);
+            var enemy = EnemyManager.Instance.AllEnemies.Last();
+            enemy.Position = position;
+            return enemy;
+        }
+
+        /// <summary>
+        /// The tile under the farmer's centre, the one that he digs, plants and builds on.
+        /// </summary>
+        public static Tile TileUnderFarmer()
+        {
+            return Map.Instance.GetTileAtLocation(Player.Instance.Bounds.Center);
         }
 
         /// <summary>
@@ -124,9 +176,21 @@ namespace LudumDare41.Tests
             return pixels;
         }
 
-        public static Color Pixel(Color[] pixels, Point at)
+        public static Color Pixel(Color[] pixels, int x, int y)
         {
-            return pixels[at.Y * Game.ResolutionX + at.X];
+            return pixels[y * Game.ResolutionX + x];
+        }
+
+        /// <summary>
+        /// Whether any pixel inside the area has exactly this colour.
+        /// </summary>
+        public static bool Shows(Color[] pixels, Rectangle area, Color colour)
+        {
+            for (var y = area.Top; y < area.Bottom; y++)
+                for (var x = area.Left; x < area.Right; x++)
+                    if (Pixel(pixels, x, y) == colour)
+                        return true;
+            return false;
         }
 
         /// <summary>
@@ -141,11 +205,6 @@ namespace LudumDare41.Tests
             GameManager.Instance.Draw(spriteBatch);
             spriteBatch.End();
             device.SetRenderTarget(null);
-        }
-
-        private static void SetField(string name, KeyboardState state)
-        {
-            typeof(Input).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, state);
         }
     }
 
