@@ -74,8 +74,8 @@ namespace LudumDare41
             if (MediaPlayer.State != MediaState.Playing)
             {
                 MediaPlayer.Play(Music[song]);
-                // The song always repeats, whatever LoopMusic is set to.
-                MediaPlayer.IsRepeating = true;
+                // The song repeats when LoopMusic is set.
+                MediaPlayer.IsRepeating = LoopMusic;
             }
         }
 

@@ -71,13 +71,12 @@ namespace LudumDare41
 
         public void ChangeTileTypeAtPosition(Point position, int newType)
         {
-            // Integer division truncates toward zero, so positions from -31 to -1 give index 0 and
-            // pass the bounds check.
             var posx = position.X / tileSpriteWidth;
             var posy = position.Y / tileSpriteHeight;
 
             // Positions outside the map are ignored here, while GetTileAtLocation throws for them.
-            if (posx < 0 || posx > MapWidth - 1 || posy < 0 || posy > MapHeight - 1)
+            // The sign is checked on the position, as division truncates -31 to -1 to index 0.
+            if (position.X < 0 || posx > MapWidth - 1 || position.Y < 0 || posy > MapHeight - 1)
                 return;
 
             TileMap[posx, posy].ChangeTileType(newType);
@@ -88,7 +87,7 @@ namespace LudumDare41
             var posx = position.X / tileSpriteWidth;
             var posy = position.Y / tileSpriteHeight;
 
-            if (posx < 0 || posx > MapWidth - 1 || posy < 0 || posy > MapHeight - 1)
+            if (position.X < 0 || posx > MapWidth - 1 || position.Y < 0 || posy > MapHeight - 1)
                 throw new ArgumentOutOfRangeException("position");
 
             return TileMap[posx, posy];

@@ -119,7 +119,7 @@ namespace LudumDare41.Entities
             {
                 targetLocation = targetEntity.Bounds.Center.ToVector2();
 
-                var direction = targetLocation - Position;
+                var direction = targetLocation - baseSprite.DestinationRect.Center.ToVector2();
                 turretSprite.Rotation = (float) (Math.Atan2(direction.Y, direction.X) + MathHelper.PiOver2);
                 return;
             }

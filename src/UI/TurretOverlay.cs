@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using LudumDare41.Entities;
 using LudumDare41.Graphics;
@@ -21,6 +22,11 @@ namespace LudumDare41.UI
         /// The input key that is used to show the turret's ranges, can be changed.
         /// </summary>
         public Keys ShowTurretRange = Keys.Tab;
+
+        /// <summary>
+        /// The range circles made so far, by radius, so each is made only once.
+        /// </summary>
+        private readonly Dictionary<int, Texture2D> circleTextures = new Dictionary<int, Texture2D>();
 
         /// <summary>
         /// Initializes the turret overlay.
@@ -58,8 +64,12 @@ namespace LudumDare41.UI
                 {
                     foreach (Turret turret in turrets)
                     {
-                        //Generate a circle with the specific color and size with the turret's location and radius.
-                        var circleTexture = GenerateCircleTexture(Game1.Instance.GraphicsDevice, (int)turret.CurrentRange, new Color(100, 0, 0, 1), 1.0f);
+                        //Generate a circle with the specific color and size for the turret's radius, the first time that radius is shown.
+                        if (!circleTextures.TryGetValue((int)turret.CurrentRange, out var circleTexture))
+                        {
+                            circleTexture = GenerateCircleTexture(Game1.Instance.GraphicsDevice, (int)turret.CurrentRange, new Color(100, 0, 0, 1), 1.0f);
+                            circleTextures.Add((int)turret.CurrentRange, circleTexture);
+                        }
 
                         //Draw the circles to show the range.
                         sb.Draw(circleTexture, turret.Bounds.Center.ToVector2(), null, Color.White, 0f, circleTexture.Bounds.Center.ToVector2(), 1f, SpriteEffects.None, 1.0f);

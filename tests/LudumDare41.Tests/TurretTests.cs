@@ -1,6 +1,9 @@
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using LudumDare41.Entities;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -91,6 +94,15 @@ namespace LudumDare41.Tests
                 var screen = TestGame.Screen();
                 Assert.True(TestGame.Pixel(screen, centre.X + 60, centre.Y).R > Grass.R + 50);
                 Assert.Equal(Grass, TestGame.Pixel(screen, centre.X + 110, centre.Y));
+
+                // Keeping Tab held makes no new texture each frame: the device's list of its
+                // resources stays as it was.
+                var resources = (ICollection)typeof(GraphicsDevice)
+                    .GetField("_resources", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(TestGame.Game.GraphicsDevice);
+                var count = resources.Count;
+                TestGame.Wait(0.5f, Keys.Tab);
+                Assert.Equal(count, resources.Count);
             });
         }
 
