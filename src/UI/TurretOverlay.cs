@@ -65,10 +65,11 @@ namespace LudumDare41.UI
                     foreach (Turret turret in turrets)
                     {
                         //Generate a circle with the specific color and size for the turret's radius, the first time that radius is shown.
-                        if (!circleTextures.TryGetValue((int)turret.CurrentRange, out var circleTexture))
+                        var radius = (int)turret.CurrentRange;
+                        if (!circleTextures.TryGetValue(radius, out var circleTexture))
                         {
-                            circleTexture = GenerateCircleTexture(Game1.Instance.GraphicsDevice, (int)turret.CurrentRange, new Color(100, 0, 0, 1), 1.0f);
-                            circleTextures.Add((int)turret.CurrentRange, circleTexture);
+                            circleTexture = GenerateCircleTexture(Game1.Instance.GraphicsDevice, radius, new Color(100, 0, 0, 1), 1.0f);
+                            circleTextures.Add(radius, circleTexture);
                         }
 
                         //Draw the circles to show the range.
