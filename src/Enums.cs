@@ -1,11 +1,3 @@
-using System;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
-using LudumDare41.Entities;
-using LudumDare41.Graphics;
-using LudumDare41.UI;
-using Random = System.Random;
-
 namespace LudumDare41
 {
     public enum GameState
