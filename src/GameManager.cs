@@ -1,5 +1,4 @@
 using System;
-using System.Dynamic;
 using LudumDare41.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,7 +1,6 @@
 using System;
 using LudumDare41.Entities;
 using LudumDare41.Graphics;
-using LudumDare41.Entities;
 using LudumDare41.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
