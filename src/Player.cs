@@ -247,7 +247,7 @@ namespace LudumDare41
             {
                 switch (seedType)
                 {
-                    case 1:
+                    case (int)InventoryItem.Corn:
                         if (CornSeeds > 0)
                         {
                             currentTile.EntityOnTile = new Plant(new Point(currentTile.X, currentTile.Y), seedType);
@@ -256,7 +256,7 @@ namespace LudumDare41
                             CornSeeds -= 1;
                         }
                         break;
-                    case 2:
+                    case (int)InventoryItem.Wheat:
                         if (WheatSeeds > 0)
                         {
                             currentTile.EntityOnTile = new Plant(new Point(currentTile.X, currentTile.Y), seedType);
@@ -265,7 +265,7 @@ namespace LudumDare41
                             WheatSeeds -= 1;
                         }
                         break;
-                    case 3:
+                    case (int)InventoryItem.Strawberry:
                         if (StrawberrySeeds > 0)
                         {
                             currentTile.EntityOnTile = new Plant(new Point(currentTile.X, currentTile.Y), seedType);

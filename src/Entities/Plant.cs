@@ -88,11 +88,11 @@ namespace LudumDare41.Entities
         {
             switch (type)
             {
-                case 1:
+                case (int)InventoryItem.Corn:
                     return 20;
-                case 2:
+                case (int)InventoryItem.Wheat:
                     return 10;
-                case 3:
+                case (int)InventoryItem.Strawberry:
                     return 15;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type));
@@ -102,11 +102,11 @@ namespace LudumDare41.Entities
         {
             switch (type)
             {
-                case 1:
+                case (int)InventoryItem.Corn:
                     return "corn";
-                case 2:
+                case (int)InventoryItem.Wheat:
                     return "wheat";
-                case 3:
+                case (int)InventoryItem.Strawberry:
                     return "strawberry";
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type));
