@@ -64,7 +64,7 @@ namespace LudumDare41
             {
                 for (var x = 0; x < MapWidth; x++)
                 {
-                    TileMap[x,y] = Tile.CreateNewTile(1,x,y);
+                    TileMap[x,y] = Tile.CreateNewTile((int)TileType.Grass,x,y);
                 }
             }
         }
@@ -103,7 +103,7 @@ namespace LudumDare41
                     // dropped; the tile is then set back to type 1, the type GenerateMap uses.
                     TileMap[x, y].EntityOnTile?.Destroy();
                     TileMap[x, y].EntityOnTile = null;
-                    TileMap[x, y].ChangeTileType(1);
+                    TileMap[x, y].ChangeTileType((int)TileType.Grass);
                 }
             }
         }

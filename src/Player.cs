@@ -189,7 +189,7 @@ namespace LudumDare41
             // crops and turrets are never dug away.
             if (Map.Instance.GetTileAtLocation(Bounds.Center).EntityOnTile == null)
             {
-                Map.Instance.ChangeTileTypeAtPosition(Bounds.Center, 2);
+                Map.Instance.ChangeTileTypeAtPosition(Bounds.Center, (int)TileType.Dirt);
                 AudioContentManager.Instance.PlayEffect("dig");
             }
         }
@@ -243,7 +243,7 @@ namespace LudumDare41
         {
             var currentTile = Map.Instance.GetTileAtLocation(Bounds.Center);
 
-            if(currentTile.TileType == 2 && currentTile.EntityOnTile == null)
+            if(currentTile.TileType == (int)TileType.Dirt && currentTile.EntityOnTile == null)
             {
                 switch (seedType)
                 {

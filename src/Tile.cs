@@ -44,7 +44,7 @@ namespace LudumDare41
 
             // Empty Dirt turns back into Grass after regrowthDelay seconds, 30 by default; the
             // timer only counts while the tile is empty dirt.
-            if (TileType == 2)
+            if (TileType == (int)LudumDare41.TileType.Dirt)
             {
                 if (EntityOnTile == null)
                 {
@@ -53,7 +53,7 @@ namespace LudumDare41
                     if (regrowthTimer >= regrowthDelay)
                     {
                         regrowthTimer = 0f;
-                        ChangeTileType(1);
+                        ChangeTileType((int)LudumDare41.TileType.Grass);
                     }
                 }
             }
@@ -96,13 +96,13 @@ namespace LudumDare41
         {
             switch (tileType)
             {
-                case 1:
+                case (int)LudumDare41.TileType.Grass:
                     return "Grass";
-                case 2:
+                case (int)LudumDare41.TileType.Dirt:
                     return "Dirt";
-                case 3:
+                case (int)LudumDare41.TileType.Stone:
                     return "Stone";
-                case 4:
+                case (int)LudumDare41.TileType.Mud:
                     return "Mud";
                 default:
                     throw new ArgumentOutOfRangeException("tileType");
