@@ -81,7 +81,7 @@ namespace LudumDare41
             // GameManager.Initialize uses to start the music.
             audioManager = new AudioContentManager(Content, true);
 
-            #region sprite atalses
+            #region sprite atlases
             //set up our sprite map atlas
             spriteManager.AddAtlas("MapTiles", "MapTiles", Content.RootDirectory + "/MapTiles.xml");
             spriteManager.AddAtlas("Player", "Player", Content.RootDirectory + "/Player.xml");

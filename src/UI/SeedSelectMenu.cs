@@ -60,8 +60,8 @@ namespace LudumDare41.UI
                 // DrawIcon call left, so this depends on Draw having run at least once.
                 Point arrowLoc = new Point(0, BagSprite.DestinationRect.Y - DownArrowSprite.SourceRect.Height * Game1.GlobalTextureScalarValue - 4);
 
-                // SelectedSeed is changed without bounds in HandleInput, so stepping past the
-                // first or last seed reaches the default branch and throws.
+                // The SelectedSeed setter wraps past the first or last seed, so the default
+                // branch is not reached from HandleInput.
                 switch (Player.Instance.SelectedSeed)
                 {
                     case (int)InventoryItem.Corn:
