@@ -118,7 +118,7 @@ namespace LudumDare41.UI
                     float innerRadius = radius * sharpness / outerRadius;
 
                     //Gets the outer radius of the circle relative to the texture size.
-                    float outerRadiusLocal = (float)radius / (float)outerRadius;
+                    float outerRadiusLocal = (float)radius / outerRadius;
 
                     //Clamp the xy distance inbetween the inner and outer radius
                     float xyDistClamped = MathHelper.Clamp((xyDistance - innerRadius) / (outerRadiusLocal - innerRadius), 0, 1);
